@@ -89,11 +89,11 @@ public class AppManager : MonoBehaviour
         // defaults and the banner operator gets no result.
         if (Application.platform == RuntimePlatform.Android)
         {
-            WebQuery.getInstance().sendQuery(queryURLAndroid, respond, queryFail);
+            WebQuery.getInstance().sendQuery(queryURLAndroid, respond, queryFail, false);
         }
         else if (PlatformUtils.isWindows())
         {
-            WebQuery.getInstance().sendQuery(queryURLWindows, respond, queryFail);
+            WebQuery.getInstance().sendQuery(queryURLWindows, respond, queryFail, false);
             GoogleAnalytics.StartTracking();
         }
 

@@ -13,13 +13,13 @@ public class Case
 	public Sprite keyImage;
 	public TextAsset skinsRawInfo;
 	public float keyPrice;
-	public KnifeType knifeType = KnifeType.NONE;
+	public KnifeType knifeType = KnifeType.NORMAL;
 	public bool souvenir;
 	private List<Skin> skins = new List<Skin>();
 
 	private Dictionary<SkinRarity, List<Skin>> sorted;
 	
-	public Case(string name, string shortName, Sprite image, Sprite keyImage, TextAsset skinsInfo, float keyPrice, KnifeType knifeType, bool souvenir, bool download)
+	public Case(string name, string shortName, Sprite image, Sprite keyImage, TextAsset skinsInfo, float keyPrice, KnifeType knifeType = KnifeType.NORMAL, bool souvenir = false, bool download = false)
 	{
 		this.name = name;
 		this.shortName = shortName;

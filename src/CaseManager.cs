@@ -8,7 +8,6 @@
  */
 using System.Collections.Generic;
 using UnityEngine;
-using Kakera;
 using System;
 using MiniJSON;
 

@@ -3,7 +3,6 @@ using System.Text;
 using System.Collections.Generic;
 using System.Xml.Serialization; 
 using Ucss;
-using Ucss.Contrib;
 using MiniJSON;
 
 

@@ -212,7 +212,7 @@ public class PriceCheck : MonoBehaviour {
 					rare = 50;
 				} else if(skin.getSkinRarity() == SkinRarity.VIOLET) {
 					rare = 5;
-				} else if(skin.getSkinRarity() == SkinRarity.BLUE || skin.getSkinRarity() == SkinRarity.LIGHT_BLUE || skin.getSkinRarity() == SkinRarity.BASE_GRADE) {
+				} else if(skin.getSkinRarity() == SkinRarity.BLUE || skin.getSkinRarity() == SkinRarity.LIGHT_BLUE || skin.getSkinRarity() == SkinRarity.WHITE) {
 					rare = 0.1f;
 				} else {
 					rare = skin.getPrice ();

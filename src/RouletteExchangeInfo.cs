@@ -8,7 +8,7 @@ public class RouletteExchangeInfo : MonoBehaviour {
 	// Use this for initialization
 	void OnEnable () {
         string currency = string.Empty;
-        if (CurrencyManager.cur == Currency.euro)
+        if (CurrencyManager.cur == Currency.EURO)
         {
             currency = "1€";
         }

@@ -1,4 +1,3 @@
-using Kakera;
 using PoqXert.MessageBox;
 using System;
 using UnityEngine;

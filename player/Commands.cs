@@ -75,10 +75,10 @@ public class Commands
             step();
     }
 
-    // One frame of the engine; a new toast on the screen is printed.
-    public void step()
+    // One frame of the engine, with the player's tap if any; a new toast on the screen is printed.
+    public void step(Action tap = null)
     {
-        Engine.step(frame);
+        Engine.step(frame, tap);
         GameObject toast = GameObject.Find("Toast");
         if (toast == null)
             return;
@@ -89,12 +89,13 @@ public class Commands
         lastToastAlpha = text.color.a;
     }
 
-    // A tap is handled in a frame: the action, then the rest of that frame.
+    // A tap takes a tenth of a second: the frame that handles it and two more, so that what it
+    // opened has started before the next tap.
     private void tap(Action action)
     {
         Input.touchCount = 1;
-        if (action != null)
-            Engine.guard(action);
+        step(action);
+        step();
         step();
     }
 

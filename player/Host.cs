@@ -55,6 +55,14 @@ public static class Host
     // the scene built and loaded. Log lines go to log.
     public static void start(Settings settings, Action<string> log)
     {
+        prepare(settings, log);
+        Scene.build(gameData);
+        Engine.loadScene();
+    }
+
+    // The device without a scene: static state as at launch, the engine reset, the settings applied.
+    public static void prepare(Settings settings, Action<string> log)
+    {
         resetStatics();
         Engine.reset();
         Debug.logHandler = log;
@@ -66,8 +74,6 @@ public static class Host
         GooglePlayGames.PlayGamesLocalUser.signInName = settings.playerName;
         Directory.CreateDirectory(settings.dataFolder);
         provideAppFiles(Path.Combine(settings.dataFolder, "files"));
-        Scene.build(gameData);
-        Engine.loadScene();
     }
 
     // As a device gives an installed app its private files folder, the folder the game writes its

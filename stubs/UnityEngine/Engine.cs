@@ -113,7 +113,8 @@ namespace UnityEngine
             }
         }
 
-        public static void step(float dt)
+        // One frame; input, the player's tap, is handled after the Starts, as the event system does.
+        public static void step(float dt, Action input = null)
         {
             if (networkBusy)
                 Thread.Sleep((int)(dt * 1000));
@@ -130,6 +131,8 @@ namespace UnityEngine
                         startCoroutine(mb, routine);
                 }
             }
+            if (input != null)
+                guard(input);
             float frameDelta = Time.deltaTime;
             fixedTime += frameDelta;
             Time.deltaTime = fixedStep;

@@ -33,6 +33,9 @@ public class CustomProfile
                 nick = defaultNick;
         }
 
+        if (nick != defaultNick)
+            return nick;
+
         return GooglePlayWrapper.getInstance().getNick();
     }
 
@@ -52,6 +55,9 @@ public class CustomProfile
 
     public Sprite getAvatar()
     {
+        if (avatar != null)
+            return avatar;
+
         return GooglePlayWrapper.getInstance().getAvatar();
     }
 

@@ -10,6 +10,6 @@ public class IAPLabel : MonoBehaviour {
 			string str = type.ToString().Replace("MYSTERY",string.Empty);
 			transform.GetChild(0).GetComponent<Text>().text = Translator.getInstance().getTranslation(Strings.BUY_MYSTERY_CASES).Replace("%", str);
 		}
-		transform.GetChild(1).GetChild(0).GetChild(0).GetComponent<Text>().text = IAPManager.getInstance().getFormattedPrice(type.ToString().ToLower());
+		transform.GetChild(1).GetChild(0).GetChild(0).GetComponent<Text>().text = IAPManager.getInstance().getFormattedPrice(type.ToString().ToLower().Replace("removeads","removeAds"));
 	}
 }

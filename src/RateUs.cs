@@ -45,6 +45,7 @@ public class RateUs
 
     private void setState(RateState st)
     {
+        rateState = st;
         PlayerPrefs.SetInt(state, (int)st);
         PlayerPrefs.Save();
     }

@@ -30,6 +30,7 @@ public class WindowsAdsManager  {
 		adDesc.WP8_MicrosoftAdvertising_UnitID = "YOUR_MICROSOFT_ADVERTISING_UNIT_ID";
 		adDesc.WP8_MicrosoftAdvertising_AdGravity = Reign.AdGravity.BottomCenter;
 		adDesc.WP8_MicrosoftAdvertising_AdSize = Reign.WP8_MicrosoftAdvertising_AdSize.Size90x768;
+		banner = Reign.AdManager.CreateAd(adDesc, new Reign.AdCreatedCallbackMethod(adCreatedCallback));
 
 		loadInterstital ();
 		var interstitialAdDesc = new Reign.InterstitialAdDesc();

@@ -22,6 +22,9 @@ public static class Scene
 
         Translator translator = manager.AddComponent<Translator>();
         translator.langAssets = Directory.GetFiles(Path.Combine(data, "lang"), "*.txt").OrderBy(f => f).Select(f => asset(f)).ToList();
+        // Starts before the scripts that fill the rare-skin list, so the pool list holds what the
+        // jackpot stub sends (or the local list when it fails).
+        manager.AddComponent<JackpotItemsQuery>();
         AppManager app = manager.AddComponent<AppManager>();
         TabManager tabs = manager.AddComponent<TabManager>();
         CaseManager cases = manager.AddComponent<CaseManager>();
@@ -49,7 +52,6 @@ public static class Scene
         knives.falchionIcon = sprite("falchionKnife");
         knives.bowieIcon = sprite("bowieKnife");
         manager.AddComponent<GooglePlayWrapper>().defaultAvatar = sprite("defaultAvatar");
-        manager.AddComponent<JackpotItemsQuery>();
         manager.AddComponent<ShareDrop>();
         manager.AddComponent<FacebookAdsWrapper>();
         manager.AddComponent<CurrencyQuery>();

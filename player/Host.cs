@@ -70,6 +70,7 @@ public static class Host
         Application.version = settings.version;
         Application.persistentDataPath = settings.dataFolder;
         Application.internetReachability = settings.offline ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+        Application.genuineCheckAvailable = settings.genuineFails;
         Application.genuine = !settings.genuineFails;
         GooglePlayGames.PlayGamesLocalUser.signInName = settings.playerName;
         Directory.CreateDirectory(settings.dataFolder);

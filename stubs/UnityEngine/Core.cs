@@ -247,7 +247,7 @@ namespace UnityEngine
         public static string persistentDataPath { get; set; } = ".";
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-        public static bool genuineCheckAvailable { get; set; } = true;
+        public static bool genuineCheckAvailable { get; set; }
         public static bool genuine { get; set; } = true;
         public static int targetFrameRate { get; set; }
         public static bool quitRequested { get; internal set; }

@@ -330,8 +330,9 @@ namespace UnityEngine
 
         public static void Save()
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(loadedFrom ?? "prefs.json")));
-            File.WriteAllText(loadedFrom ?? "prefs.json", JsonSerializer.Serialize(store));
+            string text = JsonSerializer.Serialize(store);
+            Directory.CreateDirectory(Path.GetDirectoryName(loadedFrom));
+            File.WriteAllText(loadedFrom, text);
         }
     }
 

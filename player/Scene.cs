@@ -113,9 +113,8 @@ public static class Scene
         caseTemplate.AddComponent<MenuCaseButton>();
         obj("SpecialBadge", caseTemplate.transform, false);
 
-        PreviewSupplier preview = null;
         GameObject previewTab = tabs.skinsPreview = tab("SkinsPreview", ui);
-        preview = obj("PreviewList", obj("Scroll", previewTab.transform).transform).AddComponent<PreviewSupplier>();
+        PreviewSupplier preview = obj("PreviewList", obj("Scroll", previewTab.transform).transform).AddComponent<PreviewSupplier>();
         preview.skinPrefab = frame("previewTemplate", prefabs.transform);
         button(previewTab.transform, "BackButton", Strings.CANCEL, preview.back);
 

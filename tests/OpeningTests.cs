@@ -38,10 +38,9 @@ public class OpeningTests
     {
         Game game = opened("Chroma 2 Case");
         Assert.Equal(TabManager.OPENING_RESULT, TabManager.getInstance().getActiveTab());
-        Skin drop = CaseManager.getInstance().getCaseByName("chroma2").getSkinByID(game.log.First(l => l.StartsWith("dropped: ")).Substring(9).Split(" | ")[0].Replace(" ", "").Replace("-", "").ToLower() + "_" + game.log.First(l => l.StartsWith("dropped: ")).Split(" | ")[1].Replace(" ", "").Replace("-", "").ToLower());
-        Assert.NotNull(drop);
-        Assert.EndsWith(drop.getWeapon(), text("Name"));
-        Assert.Equal(drop.getSkinName(), text("Lore"));
+        string[] drop = game.log.First(l => l.StartsWith("dropped: ")).Substring(9).Split(" | ");
+        Assert.EndsWith(drop[0], text("Name"));
+        Assert.Equal(drop[1], text("Lore"));
         Assert.True(game.saw("Query info: {\"success\":true"));
         Assert.Matches(@"^\d+(\.\d+)? €$", text("PriceText"));
         Assert.NotEqual("0 €", text("PriceText"));

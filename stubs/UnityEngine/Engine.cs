@@ -45,7 +45,7 @@ namespace UnityEngine
         private static readonly HashSet<MonoBehaviour> enabledCalled = new HashSet<MonoBehaviour>();
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly List<KeyValuePair<float, Action>> scheduled = new List<KeyValuePair<float, Action>>();
-        private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         private static readonly HashSet<Type> widgets = new HashSet<Type>
         {
             typeof(UI.Text), typeof(UI.Image), typeof(UI.RawImage), typeof(UI.Button), typeof(UI.InputField),
@@ -193,7 +193,7 @@ namespace UnityEngine
 
         private static MethodInfo method(Type type, string name)
         {
-            string key = type.FullName + "." + name;
+            (Type, string) key = (type, name);
             MethodInfo found;
             if (!methods.TryGetValue(key, out found))
             {

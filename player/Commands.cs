@@ -33,38 +33,45 @@ public class Commands
             return !Application.quitRequested;
         output("> " + line.Trim());
         string arg = args.Count > 1 ? args[1] : null;
-        switch (args[0])
+        try
         {
-            case "quit":
-                return false;
-            case "wait":
-                wait(float.Parse(arg, CultureInfo.InvariantCulture));
-                break;
-            case "show":
-                show(arg);
-                break;
-            case "back":
-                Input.pressBack();
-                tap(null);
-                break;
-            case "call":
-                tap(() => call(find(arg), args[2], args.Count > 3 ? args[3] : null));
-                break;
-            case "click":
-                tap(() => click(find(arg)));
-                break;
-            case "type":
-                tap(() => find(arg).GetComponent<InputField>().text = string.Join(" ", args.Skip(2)));
-                break;
-            case "answer":
-                tap(() => answer(arg));
-                break;
-            case "pick":
-                tap(() => pick(arg));
-                break;
-            default:
-                output("unknown command: " + args[0]);
-                break;
+            switch (args[0])
+            {
+                case "quit":
+                    return false;
+                case "wait":
+                    wait(float.Parse(arg, CultureInfo.InvariantCulture));
+                    break;
+                case "show":
+                    show(arg);
+                    break;
+                case "back":
+                    Input.pressBack();
+                    tap(null);
+                    break;
+                case "call":
+                    tap(() => call(find(arg), args[2], args.Count > 3 ? args[3] : null));
+                    break;
+                case "click":
+                    tap(() => click(find(arg)));
+                    break;
+                case "type":
+                    tap(() => find(arg).GetComponent<InputField>().text = string.Join(" ", args.Skip(2)));
+                    break;
+                case "answer":
+                    tap(() => answer(arg));
+                    break;
+                case "pick":
+                    tap(() => pick(arg));
+                    break;
+                default:
+                    output("unknown command: " + args[0]);
+                    break;
+            }
+        }
+        catch (Exception ex)
+        {
+            output("Error: " + ex.GetType().Name + ": " + ex.Message);
         }
         return !Application.quitRequested;
     }

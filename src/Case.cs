@@ -113,7 +113,7 @@ public class Case
 	
 	public Skin getSkinByRarity(SkinRarity r)
 	{
-		if (!sorted.ContainsKey(r))
+		if (!sorted.ContainsKey(r) || sorted[r].Count == 0)
 			return null;
 		
 		//get random skin on skin set

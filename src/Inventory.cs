@@ -35,6 +35,7 @@ public class Inventory : MonoBehaviour
 
 		if (PlayerPrefs.HasKey(emergencyPathLabel)) {
 			path = Application.persistentDataPath + "/eq.save";
+			backupPath = Application.persistentDataPath + "/backup/eq.save";
 			Debug.LogWarning("Using emergency path");
 		} else if (Application.isEditor) {
 			path = Application.persistentDataPath + "/eq.save";
@@ -81,10 +82,11 @@ public class Inventory : MonoBehaviour
 				}
 			}
 
-		} catch (System.IO.IOException ex) {
+		} catch (Exception ex) {
 			Debug.LogError (ex.Message + " " + ex.StackTrace);
 			InfoToast.showToast("Error while reading inventory from file. Backup created.", 3);
 			try {
+				Directory.CreateDirectory (Path.GetDirectoryName (backupPath));
 				File.Copy (path, backupPath);
 				Debug.LogError ("backup created");
 			}catch(System.IO.IOException err) {
@@ -101,7 +103,7 @@ public class Inventory : MonoBehaviour
 
     public void saveToFile() {
 
-		if (skins.Count == 0) {
+		if (skins.Count == 0 && !File.Exists(path)) {
 			return;
 		}
         // save

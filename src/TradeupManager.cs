@@ -136,11 +136,12 @@ public class TradeupManager : MonoBehaviour {
 			print("Creating " + (SkinRarity)((int)skin.getSkinRarity()+1) + " contract. Model is " + skin.toInfoString());
 			Case seskin = CaseManager.getInstance().getCaseByName(skin.getCaseName());
 			seskin.createList();
-			Skin newSkin = new Skin(seskin.getSkinByRarity((SkinRarity)((int)skin.getSkinRarity()+1)));
+			Skin newSkin = seskin.getSkinByRarity((SkinRarity)((int)skin.getSkinRarity()+1));
 			if(newSkin == null){
 				MsgBox.Show (0, translator.getTranslation(Strings.NO_HIGHER_TIER), translator.getTranslation(Strings.ERROR), new DialogResultMethod (click), false, string.Empty, string.Empty, string.Empty);
 				return;
 			}
+			newSkin = new Skin(newSkin);
 			newSkin.setCondition(getNewCondition(skin.getCondition()));
 			newSkin.setStatTrak(skin.isStatTrak());
 			newSkin.setSouvenir(skin.isSouvenir());
@@ -163,7 +164,7 @@ public class TradeupManager : MonoBehaviour {
 
 	SkinCondition getNewCondition(SkinCondition c){
 		List<SkinCondition> list = new List<SkinCondition>();
-		if(c == SkinCondition.FACTORY_NEW){
+		if(c == SkinCondition.BATTLE_SCARRED){
 			list.Add(SkinCondition.BATTLE_SCARRED);
 			list.Add(SkinCondition.BATTLE_SCARRED);
 			list.Add(SkinCondition.WELL_WORN);
@@ -182,7 +183,7 @@ public class TradeupManager : MonoBehaviour {
 			list.Add(SkinCondition.MINIMAL_WEAR);
 			list.Add(SkinCondition.MINIMAL_WEAR);
 			list.Add(SkinCondition.FACTORY_NEW);
-		}else if(c == SkinCondition.BATTLE_SCARRED){
+		}else if(c == SkinCondition.FACTORY_NEW){
 			list.Add(SkinCondition.MINIMAL_WEAR);
 			list.Add(SkinCondition.FACTORY_NEW);
 		}else{

@@ -14,6 +14,7 @@ public class WeaponInspect : MonoBehaviour {
 	Inventory inventory;
 	PriceCheck priceCheck;
 	SkinButton inspected;
+	SkinButton priceChecked;
 	Button priceButton;
 	float delay;
 	// Use this for initialization
@@ -129,6 +130,7 @@ public class WeaponInspect : MonoBehaviour {
 	public void checkPrices(){
 		if(!inspected.isPriceUpdated()){
 			priceButton.interactable = false;
+			priceChecked = inspected;
 			priceCheck.asyncCheck(inspected.getSkin(), priceChanged, null);
 			loadingCircle.SetActive(true);
 			inspected.setPriceUpdated();
@@ -140,9 +142,10 @@ public class WeaponInspect : MonoBehaviour {
 	public void priceChanged(float price){
 		loadingCircle.SetActive(false);
 		print ("Got price callback: " +price);
-		inspected.setPriceUpdated();
+		priceChecked.setPriceUpdated();
 		if(price > 0){
-			setPrice(price);
+			if(priceChecked == inspected)
+				setPrice(price);
 			Inventory.getInstance().saveToFile();
 		}
 	}

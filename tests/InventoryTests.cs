@@ -111,8 +111,38 @@ public class InventoryTests
         inspect(game, s, "removeSkin");
         game.run("answer yes");
         Assert.DoesNotContain("Elite Build", listed());
-        game.restart();
+        game = game.restart().run("wait 3", "call GameManager openTab 6");
         Assert.Equal(new[] { "Valence" }, Inventory.getInstance().getSkins().Select(k => k.getSkinName()));
+        inspect(game, Inventory.getInstance().getSkins()[0], "removeSkin");
+        game.run("answer yes").restart();
+        Assert.Empty(Inventory.getInstance().getSkins());
+    }
+
+    [Fact]
+    public void APriceAnsweredAfterAnotherSkinIsInspectedOrItsSkinRemovedStaysWithThatSkin()
+    {
+        Skin a = skin("AK-47", "Elite Build", SkinRarity.BLUE, 0f), b = skin("P250", "Valence", SkinRarity.BLUE, 3f), c = skin("MAG-7", "Heat", SkinRarity.VIOLET, 0f);
+        Game game = inventory(a, b, c);
+        inspect(game, a, "checkPrices");
+        inspect(game, b);
+        game.run("wait 2");
+        Assert.True(a.getPrice() > 0);
+        Assert.Equal("3 €", Game.find<Text>("STEAM_PRICE").text);
+        inspect(game, c, "checkPrices");
+        inspect(game, c, "removeSkin");
+        game.run("answer yes", "wait 2");
+        Assert.False(game.saw("Exception"), string.Join("\n", game.log.Where(l => l.Contains("Exception"))));
+    }
+
+    [Fact]
+    public void AnUnreadableInventoryFileIsBackedUp()
+    {
+        Game game = new Game().run("wait 0.1");
+        File.WriteAllText(Host.appFiles + "/eq.save", "not an inventory");
+        game = game.restart().run("wait 0.2");
+        Assert.True(game.saw("[toast] Error while reading inventory from file. Backup created."));
+        Assert.Equal("not an inventory", File.ReadAllText(Host.appFiles + "/backup/eq.save"));
+        Assert.Empty(Inventory.getInstance().getSkins());
     }
 
     [Fact]
@@ -153,16 +183,27 @@ public class InventoryTests
     }
 
     [Fact]
+    public void AContractWithNoHigherRarityInItsCaseIsRefusedAndKeepsItsSkins()
+    {
+        List<Skin> reds = Enumerable.Range(0, 10).Select(i => skin("M4A1-S", "Hyper Beast", SkinRarity.RED)).ToList();
+        Game game = inventory(reds.ToArray());
+        reds.ForEach(s => inspect(game, s, "tradeup"));
+        game.run("call contracts createContract");
+        Assert.True(game.saw("This collection has no item of a higher quality."));
+        Assert.Equal(10, Inventory.getInstance().getSkins().Count);
+    }
+
+    [Fact]
     public void AContractResultsConditionFollowsTheModelsCondition()
     {
         new Game().run("wait 0.1", "call GameManager openTab 6");
         MethodInfo newCondition = typeof(TradeupManager).GetMethod("getNewCondition", BindingFlags.NonPublic | BindingFlags.Instance);
         TradeupManager tradeup = TradeupManager.getInstance();
         Func<SkinCondition, HashSet<SkinCondition>> results = c => new HashSet<SkinCondition>(Enumerable.Range(0, 300).Select(i => (SkinCondition)newCondition.Invoke(tradeup, new object[] { c })));
-        Assert.Equal(new HashSet<SkinCondition> { SkinCondition.BATTLE_SCARRED, SkinCondition.WELL_WORN, SkinCondition.FIELD_TESTED }, results(SkinCondition.FACTORY_NEW));
+        Assert.Equal(new HashSet<SkinCondition> { SkinCondition.MINIMAL_WEAR, SkinCondition.FACTORY_NEW }, results(SkinCondition.FACTORY_NEW));
         Assert.Equal(new HashSet<SkinCondition> { SkinCondition.FIELD_TESTED, SkinCondition.MINIMAL_WEAR }, results(SkinCondition.FIELD_TESTED));
         Assert.Equal(new HashSet<SkinCondition> { SkinCondition.FIELD_TESTED, SkinCondition.MINIMAL_WEAR, SkinCondition.FACTORY_NEW }, results(SkinCondition.MINIMAL_WEAR));
-        Assert.Equal(new HashSet<SkinCondition> { SkinCondition.MINIMAL_WEAR, SkinCondition.FACTORY_NEW }, results(SkinCondition.BATTLE_SCARRED));
+        Assert.Equal(new HashSet<SkinCondition> { SkinCondition.BATTLE_SCARRED, SkinCondition.WELL_WORN, SkinCondition.FIELD_TESTED }, results(SkinCondition.BATTLE_SCARRED));
     }
 
     [Fact]

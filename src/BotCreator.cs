@@ -40,7 +40,7 @@ public JackpotBot generateBot(int maxItems){
 	JackpotBot bot = new JackpotBot();
 	processingBot = bot;
 		string name = nicks[UnityEngine.Random.Range(0,nicks.Length)];
-		if(!jackpot.isNickAvailable(name)){
+		while(!jackpot.isNickAvailable(name)){
 			name = nicks[UnityEngine.Random.Range(0,nicks.Length)];
 			print ("This nick is already in usage. Choosing the new one.");
 		}

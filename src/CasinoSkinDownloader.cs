@@ -116,7 +116,7 @@ public void checkDownloadError(){
 					var castValue = (Dictionary<string, object>)dict.Value;
 					
 					if(castValue.ContainsKey("value")){
-						double val = (double)castValue["value"];
+						double val = Convert.ToDouble(castValue["value"]);
 						price = (float)val;
 					}
 					price = CurrencyManager.dollarToEuro((float)price);

@@ -158,6 +158,6 @@ public class JackpotDraw : MonoBehaviour {
 
     public float getChanceForBot(JackpotBot bot) {
         float chance = bot.getSkinsValue() / poolValue * 100;
-        return (Mathf.Round(chance)) * 100 / 100f;
+        return Mathf.Round(chance * 100) / 100f;
     }
 }

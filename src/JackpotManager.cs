@@ -115,7 +115,7 @@ public class JackpotManager : MonoBehaviour {
             addBot(5);
         }
         yield return new WaitForSeconds(1);
-        if (getSkinsCount()<25){
+        if (getSkinsCount()<25 && !joined){
             addBot(25 - getSkinsCount());
 			List<JackpotBot> botsToAdd = new List<JackpotBot>();
 			StartCoroutine(startJackpot(botsToAdd));
@@ -187,7 +187,7 @@ public class JackpotManager : MonoBehaviour {
         if (bots.Contains(bot))
         {
             float chance = bot.getSkinsValue() / getPoolValue() * 100;
-            return (Mathf.Round(chance)) * 100 / 100f;
+            return Mathf.Round(chance * 100) / 100f;
         }
         return 0;
     }

@@ -60,6 +60,29 @@ public class JackpotTests
     }
 
     [Fact]
+    public void JoiningInTheEndingPhaseStartsOneDraw()
+    {
+        Game game = new Game().run("wait 3");
+        LevelSystem.getInstance().addExp(30);
+        Enumerable.Range(0, 3).Select(i => asiimov(20f)).ToList().ForEach(s => { Inventory.getInstance().addSkin(s); Inventory.getInstance().addToJackpotList(s); });
+        game.run("call GameManager openJackpotTab");
+        JackpotManager jackpot = JackpotManager.getInstance();
+        JackpotBot filler = new JackpotBot();
+        filler.setNick("Filler");
+        for (int i = jackpot.getSkinsCount(); i < 19; i++)
+        {
+            Skin s = asiimov(20f);
+            s.setBotOwnership(true);
+            filler.addSkin(s);
+        }
+        jackpot.addBot(filler);
+        for (int i = 0; i < 40 && !game.saw("Jackpot: ending phase"); i++)
+            game.run("wait 0.5");
+        game.run("call Jackpot joinToPool", "wait 40");
+        Assert.Equal(1, game.count("Startowanie jackpota!"));
+    }
+
+    [Fact]
     public void WithoutThePoolListTheLocalListIsBuiltOnOpening()
     {
         Game game = new Game(new Settings { dataFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "caseopener-tests", System.Guid.NewGuid().ToString("N")), offline = true }).run("wait 3");
@@ -90,6 +113,9 @@ public class JackpotTests
         Assert.Equal(SkinRarity.GOLD, added[1].getSkinRarity());
         Assert.Equal(string.Empty, added[1].getCaseName());
         Assert.Equal(300f, added[1].getPrice());
+        int listed = JackpotItemsQuery.items.Count;
+        downloader.parseSkins("{\"cheap\":[{\"AK-47 | Redline (Field-Tested)\":{\"value\":5}}],\"expensive\":[{\"AWP | Asiimov (Field-Tested)\":{\"value\":60.5}}]}");
+        Assert.Equal(2, JackpotItemsQuery.items.Count - listed);
     }
 
     [Fact]

@@ -68,7 +68,7 @@ public class KnivesManager : MonoBehaviour {
         if (type == KnifeType.HUNTSMAN) return huntsmanIcon;
         if (type == KnifeType.BUTTERFLY) return butterflyIcon;
         if (type == KnifeType.FALCHION) return falchionIcon;
-        if (type == KnifeType.BOWIE) return huntsmanIcon;
+        if (type == KnifeType.BOWIE) return bowieIcon;
         return normalIcon;
     }
 

@@ -89,7 +89,7 @@ public class PriceCheck : MonoBehaviour {
 		
 		print ("timed out");
 		
-		if (queryInfo != null && queryInfo.transactionID == transactionID) {
+		if (this.queryInfo != null && this.queryInfo.transactionID == transactionID) {
 			if (queryInfo.skin.getPrice() == 0) {
 				OnPriceTimeout(transactionID); //Handle timeout error by myself
 			}

@@ -9,6 +9,7 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
+using System.Globalization;
 
 public class ResultsManager : MonoBehaviour {
 
@@ -139,7 +140,7 @@ public class ResultsManager : MonoBehaviour {
         s = s.Replace("--", "00");
         s = s.Replace(",", ".");
         float f = 0;
-        bool res = float.TryParse(s, out f);
+        bool res = float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f);
         if(res == false)
         {
             return 0.0f;

@@ -100,7 +100,7 @@ public class Skin
 			s += chars [UnityEngine.Random.Range (0,  chars.Length)];
 		}
 
-		timestamp = d.ToString ("yyyyMMddHHmmssffff" + "/" + s);
+		timestamp = d.ToString ("yyyyMMddHHmmssffff") + "/" + s;
 
 	}
 

@@ -1,8 +1,10 @@
 // Jobs 2 to 6: the case list, a case's preparation, opening, the result and its price, save /
 // discard / share, the preview; and the rules they rest on: drop odds, price checks, conditions.
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -83,6 +85,8 @@ public class OpeningTests
         Assert.Equal(CaseManager.getInstance().getCaseByName("chroma2").getSkins().Count, shown.Count(l => l.Contains("/skin_") && l.Contains("/Holder/Lore: ")));
         game.run("back");
         Assert.Equal(TabManager.OPENING_PREPARE, TabManager.getInstance().getActiveTab());
+        game.run("call GameManager openTab 2", "click \"case_Operation Wildfire Case\"", "call OpeningPrepare previewSkins");
+        Assert.Contains("SkinsPreview/Scroll/PreviewList/knife/Icon: [image] bowieKnife", game.show());
     }
 
     [Fact]
@@ -140,6 +144,34 @@ public class OpeningTests
         game.run("wait 0.5");
         Assert.Equal(3.5f, prices.Last());
         Assert.True(game.saw("[toast] No internet connection"));
+    }
+
+    [Fact]
+    public void AQueryStartedAsAnEarlierOneTimesOutStillGetsItsPrice()
+    {
+        Game game = new Game().run("wait 3");
+        List<float> prices = new List<float>();
+        PriceCheck.getInstance().asyncCheck(new Skin("AK-47", "Redline", SkinRarity.PINK, SkinCondition.FIELD_TESTED, false, false, "phoenix", 0), prices.Add, null);
+        game.run("wait 7.1");
+        PriceCheck.getInstance().asyncCheck(new Skin("AWP", "Asiimov", SkinRarity.RED, SkinCondition.FIELD_TESTED, false, false, "phoenix", 0), prices.Add, null);
+        game.run("wait 1");
+        Assert.Equal(2, prices.Count);
+    }
+
+    [Fact]
+    public void AResultPriceWithADecimalCommaIsReadInEveryCulture()
+    {
+        MethodInfo toFloat = typeof(ResultsManager).GetMethod("toFloat", BindingFlags.NonPublic | BindingFlags.Instance);
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.Equal(4.2f, (float)toFloat.Invoke(new ResultsManager(), new object[] { "4,20€" }));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]

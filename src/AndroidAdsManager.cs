@@ -228,6 +228,8 @@ public class AndroidAdsManager {
 	
 	public void OnV4VCResult(bool success, string currencyName, int currencyAwarded)	{
 		Debug.Log("OnV4VCResult WAS JUST TRIGGERED.");
-		MysteryOpeningPrepare.getInstance().reward();
+		if (success) {
+			MysteryOpeningPrepare.getInstance().reward();
+		}
 	}
 }

@@ -58,6 +58,10 @@ public class BannerOperator : MonoBehaviour {
 		}
 
 		var dict = Json.Deserialize(text) as Dictionary<string, object>;
+		if(dict == null || !dict.ContainsKey("ads")){
+			setReady(false);
+			return;
+		}
 		
 		
 		

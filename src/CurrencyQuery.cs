@@ -14,16 +14,17 @@ public class CurrencyQuery : MonoBehaviour {
 	public void analyzeRates( string text ) {
 		if (text == null || text == string.Empty) return;
 		var dict = MiniJSON.Json.Deserialize( text ) as Dictionary<string, object>;
+		if (dict == null || !dict.ContainsKey("rates")) return;
 		var rates = (Dictionary<string, object> )dict[ "rates" ];
-		var usd = (double)rates[ "USD" ];
+		var usd = System.Convert.ToDouble(rates[ "USD" ]);
 		print("USD: " + usd );
 		CurrencyManager.updateCurrency( Currency.USD, usd );
 
-		var gbp = (double)rates[ "GBP" ];
+		var gbp = System.Convert.ToDouble(rates[ "GBP" ]);
 		print("GBP: " + gbp );
 		CurrencyManager.updateCurrency( Currency.GBP, gbp ) ;
 
-		var rub = (double)rates["RUB"];
+		var rub = System.Convert.ToDouble(rates["RUB"]);
 		print("RUB: " + rub);
 		CurrencyManager.updateCurrency( Currency.RUB, rub ) ;
 

@@ -37,7 +37,7 @@ public class JsonHelper {
 	public static float fetchFloat(Dictionary<string, object> values, string field, float def) {
 		var result = def;
 		if (values.ContainsKey(field)) {
-			result = (float)(double)values[field];
+			result = Convert.ToSingle(values[field]);
 		}
 		return result;
 	}

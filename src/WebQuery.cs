@@ -44,10 +44,10 @@ public class WebQuery : MonoBehaviour
     
     private IEnumerator webCoroutine(string url, Action<string> successCallback, Action<string> errorCallback, bool blockMultiTask)
     {
+        running = true;
+
         // sleep to avoid any frame freezes caused by coroutine
         yield return new WaitForSeconds(0.01f);
-
-        running = true;
 
         if (Application.internetReachability != NetworkReachability.NotReachable)
         {
@@ -61,6 +61,7 @@ public class WebQuery : MonoBehaviour
                 if (Time.time - time > 7)
                 {
                     print("Connection timeout - " + url);
+                    www.Dispose();
                     www = null;
                     if (errorCallback != null)
                         errorCallback("internet not available");
@@ -102,9 +103,9 @@ public class WebQuery : MonoBehaviour
 
     private IEnumerator downloadImage(string url, Action<Sprite> successCallback, Action<string> errorCallback, bool blockMultiTask)
     {
+        running = true;
         yield return new WaitForSeconds(0.01f);
         print("Downloading image from " + url);
-        running = true;
 
         if (Application.internetReachability !=  NetworkReachability.NotReachable)
         {
@@ -145,6 +146,8 @@ public class WebQuery : MonoBehaviour
             else
             {
                 Debug.LogError("Query fail: " + www.error);
+                if (errorCallback != null)
+                    errorCallback(www.error);
                 yield return new WaitForSeconds(0.1f);
             }
             www.Dispose();

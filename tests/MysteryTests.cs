@@ -46,7 +46,10 @@ public class MysteryTests
     [Fact]
     public void AWatchedAdAddsACaseStartsTheCooldownAndAsksForNotificationsOnce()
     {
-        Game game = mysteryTab().run("call MysteryOpeningPrepare showAd", "wait 1");
+        Game game = mysteryTab();
+        AdColony.OnV4VCResult(false, "case", 0);
+        Assert.Equal(2, MysteryOpeningPrepare.getCasesCount());
+        game.run("call MysteryOpeningPrepare showAd", "wait 1");
         Assert.Equal(3, MysteryOpeningPrepare.getCasesCount());
         Assert.True(game.saw("played to the end") || game.saw("OnV4VCResult") || game.saw("Ad finished"));
         Assert.Equal("Next reward in 00:15", Game.find<Text>("CooldownText").text);

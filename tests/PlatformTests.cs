@@ -8,10 +8,10 @@ using Xunit;
 
 public class PlatformTests
 {
-    private static string settings(string version, string date, string lang)
+    private static string settings(string version, string date, string lang, string image = "nine.png")
     {
         return Game.settingsFile("{\"newest_version\":\"" + version + "\",\"newest_version_lore\":\"Big update.&nNew cases.\",\"ad_delay\":60.0,\"vungle\":0,"
-            + "\"ads\":[{\"campaignID\":\"9\",\"date\":\"" + date + "\",\"lang\":\"" + lang + "\",\"img_url\":\"http://www.obrivio.com/banners/nine.png\",\"url\":\"http://www.obrivio.com/nine\"}]}");
+            + "\"ads\":[{\"campaignID\":\"9\",\"date\":\"" + date + "\",\"lang\":\"" + lang + "\",\"img_url\":\"http://www.obrivio.com/banners/" + image + "\",\"url\":\"http://www.obrivio.com/nine\"}]}");
     }
 
     private static Settings device(Action<Settings> change)
@@ -54,6 +54,8 @@ public class PlatformTests
         Assert.True(game.saw("No matching campaign found"));
         Assert.Contains("shown", game.log.Last(l => l.Contains("[AdMob] banner")));
         Assert.True(new Game(settingsFile: settings("1.0", DateTime.Now.ToString("dd/MM"), "polish")).run("wait 3").saw("No matching campaign found"));
+        game = new Game(settingsFile: settings("1.0", DateTime.Now.ToString("dd/MM"), "english", "missing.gif")).run("wait 3");
+        Assert.Contains("shown", game.log.Last(l => l.Contains("[AdMob] banner")));
     }
 
     [Fact]

@@ -185,9 +185,9 @@ public class InventoryTests
     [Fact]
     public void AContractWithNoHigherRarityInItsCaseIsRefusedAndKeepsItsSkins()
     {
-        List<Skin> reds = Enumerable.Range(0, 10).Select(i => skin("M4A1-S", "Hyper Beast", SkinRarity.RED)).ToList();
-        Game game = inventory(reds.ToArray());
-        reds.ForEach(s => inspect(game, s, "tradeup"));
+        List<Skin> violets = Enumerable.Range(0, 10).Select(i => skin("Galil AR", "Cerberus", SkinRarity.VIOLET, souvenir: true, caseName: "cache")).ToList();
+        Game game = inventory(violets.ToArray());
+        violets.ForEach(s => inspect(game, s, "tradeup"));
         game.run("call contracts createContract");
         Assert.True(game.saw("This collection has no item of a higher quality."));
         Assert.Equal(10, Inventory.getInstance().getSkins().Count);

@@ -87,7 +87,7 @@ public static class Host
             Directory.CreateDirectory(Path.GetDirectoryName(appFiles));
             FileSystemInfo current = new DirectoryInfo(appFiles);
             if (current.LinkTarget != null)
-                current.Delete();
+                File.Delete(appFiles);
             else if (current.Exists)
                 throw new IOException(appFiles + " is a folder, not the link this player makes");
             Directory.CreateSymbolicLink(appFiles, folder);

@@ -128,9 +128,9 @@ public void checkDownloadError(){
 
 		public void convertSkin(string code, float price){
 			bool knife = false;
-			bool strakTrak = false;
+			bool statTrak = false;
 			if(code.Contains("StatTrak")){
-				strakTrak = true;
+				statTrak = true;
 				code = code.Replace(" StatTrak ", string.Empty).Replace("StatTrak ", string.Empty).Replace("StatTrak ", string.Empty).Replace("StatTrak",string.Empty);
 			}
 			string weapon = code.Split(new string[]{" | "},StringSplitOptions.None)[0];
@@ -146,7 +146,7 @@ public void checkDownloadError(){
 			code = code.Replace(skinName,string.Empty);
 			skinName = skinName.Replace("+"," ");
 			Skin item = new Skin(weapon,skinName);
-			item.setStatTrak(strakTrak);
+			item.setStatTrak(statTrak);
 			string id = item.getID();
 			if(knife){
 				item.setCaseName(string.Empty);

@@ -108,9 +108,9 @@ public class InventorySupplier : MonoBehaviour
 
             if (index == 0 && !statsManager.isTutorialCompleted())
             {
-                RectTransform reactTransform = skinGameObject.GetComponent<RectTransform>();
+                RectTransform rectTransform = skinGameObject.GetComponent<RectTransform>();
 
-                LeanTween.scale(reactTransform, reactTransform.localScale * 1.09f, 0.55f).setDelay(0.5f).setLoopPingPong();
+                LeanTween.scale(rectTransform, rectTransform.localScale * 1.09f, 0.55f).setDelay(0.5f).setLoopPingPong();
                 skinGameObject.transform.GetChild(3).gameObject.SetActive(true);
             }
 

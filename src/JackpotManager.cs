@@ -259,8 +259,8 @@ public class JackpotManager : MonoBehaviour {
         endingPhase = false;
         //Add random Bots
         updateCircle();
-        int better = Random.Range(0, 4);
-        for (int i = 0; i < better; ++i)
+        int initialBots = Random.Range(0, 4);
+        for (int i = 0; i < initialBots; ++i)
         {
             addBot(countList[getBotsCount()]);
         }  

@@ -29,8 +29,8 @@ public class KnifeSet{
 
             for (int i = 0; i < list.Count; i++)
             {
-                Dictionary<string, object> dictt = (Dictionary<string, object>)list[i];
-                string skinName = (string)dictt["skin"];
+                Dictionary<string, object> weapon = (Dictionary<string, object>)list[i];
+                string skinName = (string)weapon["skin"];
 
                 if (skinName.Contains("★")) continue;
 
@@ -55,7 +55,7 @@ public class KnifeSet{
 
                 if (DOWNLOAD_IMAGES)
                 {
-                    string url = ((string)dictt["imgsrc"]).Replace("https://", "http://");
+                    string url = ((string)weapon["imgsrc"]).Replace("https://", "http://");
                     GameObject.Find("TestingObject").GetComponent<SkinDownloader>().download(url, s.getID());
                 }
 

@@ -109,18 +109,18 @@ public class LevelSystem : MonoBehaviour {
 
     private int getSavedExp()
     {
-        string sd = SecuredData.toBase(expTag);
-        if (PlayerPrefs.HasKey(sd))
+        string expKey = SecuredData.toBase(expTag);
+        if (PlayerPrefs.HasKey(expKey))
         {
-            string DskinsAll = SecuredData.simpleDecrypt(PlayerPrefs.GetString(sd));
-            int res = StringUtils.parseInt(DskinsAll);
+            string savedExp = SecuredData.simpleDecrypt(PlayerPrefs.GetString(expKey));
+            int res = StringUtils.parseInt(savedExp);
 
             if (res > 50000000) return 0;
             return res;
         }
         else
         {
-            PlayerPrefs.SetString(sd, SecuredData.simpleEncrypt("0"));
+            PlayerPrefs.SetString(expKey, SecuredData.simpleEncrypt("0"));
             PlayerPrefs.Save();
         }
 

@@ -64,11 +64,11 @@ public class StatsManager : MonoBehaviour
         string label = cs.getNameFormat() + "_opened";
         PlayerPrefs.SetInt(label, PlayerPrefs.GetInt(label) + 1);
 
-        int g = getInt(caselabel) + 1;
+        int casesOpened = getInt(caselabel) + 1;
 
-        PlayerPrefs.SetInt(caselabel, g);
+        PlayerPrefs.SetInt(caselabel, casesOpened);
 
-        if (g % MysteryOpeningPrepare.freeMysteryDelay == 0)
+        if (casesOpened % MysteryOpeningPrepare.freeMysteryDelay == 0)
         {
             MysteryOpeningPrepare.addAdditionalCase();
         }
@@ -76,7 +76,7 @@ public class StatsManager : MonoBehaviour
         PlayerPrefs.SetFloat(moneySpend, getFloat(moneySpend) + cs.keyPrice);
 
         PlayerPrefs.Save();
-        googlePlay.postToLeaderboard("YOUR_LEADERBOARD_CASES_OPENED_ID", g);
+        googlePlay.postToLeaderboard("YOUR_LEADERBOARD_CASES_OPENED_ID", casesOpened);
 
         if (cs.souvenir)
         {
@@ -130,21 +130,21 @@ public class StatsManager : MonoBehaviour
 
         AnalyticsWrapper.logEvent("jackpotWinner", value);
 
-        int chYS = SecuredData.getSecuredData(jackpotsWon);
+        int won = SecuredData.getSecuredData(jackpotsWon);
 
-        if (chYS == 0)
+        if (won == 0)
         {
-            chYS = getInt(jackpotsWon);
+            won = getInt(jackpotsWon);
 
-            SecuredData.setSecuredData(jackpotsWon, chYS);
+            SecuredData.setSecuredData(jackpotsWon, won);
         }
 
       
-        int nch = ++chYS;
+        won++;
             
 
         SecuredData.increaseSecuredData(jackpotsWon);
-        googlePlay.postToLeaderboard("YOUR_LEADERBOARD_JACKPOT_WON_ID", nch);
+        googlePlay.postToLeaderboard("YOUR_LEADERBOARD_JACKPOT_WON_ID", won);
     }
 
     public void jackpotEnter(float value, float chances)
@@ -184,21 +184,21 @@ public class StatsManager : MonoBehaviour
 
         AnalyticsWrapper.logEvent(doublesWon, value);
 
-        int chYS = SecuredData.getSecuredData(doublesWon);
+        int won = SecuredData.getSecuredData(doublesWon);
 
-        if (chYS == 0)
+        if (won == 0)
         {
-            chYS = getInt(doublesWon);
+            won = getInt(doublesWon);
 
-            SecuredData.setSecuredData(doublesWon, chYS);
+            SecuredData.setSecuredData(doublesWon, won);
         }
 
         
 
-        int nch = ++chYS;
+        won++;
 
         SecuredData.increaseSecuredData(doublesWon);
-        googlePlay.postToLeaderboard("YOUR_LEADERBOARD_DOUBLE_WON_ID", nch);
+        googlePlay.postToLeaderboard("YOUR_LEADERBOARD_DOUBLE_WON_ID", won);
     }
 
     public void reportContract(SkinRarity r)

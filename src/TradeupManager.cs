@@ -134,9 +134,9 @@ public class TradeupManager : MonoBehaviour {
 			Skin skin = skins[ran].getSkin();
 			
 			print("Creating " + (SkinRarity)((int)skin.getSkinRarity()+1) + " contract. Model is " + skin.toInfoString());
-			Case seskin = CaseManager.getInstance().getCaseByName(skin.getCaseName());
-			seskin.createList();
-			Skin newSkin = seskin.getSkinByRarity((SkinRarity)((int)skin.getSkinRarity()+1));
+			Case cs = CaseManager.getInstance().getCaseByName(skin.getCaseName());
+			cs.createList();
+			Skin newSkin = cs.getSkinByRarity((SkinRarity)((int)skin.getSkinRarity()+1));
 			if(newSkin == null){
 				MsgBox.Show (0, translator.getTranslation(Strings.NO_HIGHER_TIER), translator.getTranslation(Strings.ERROR), new DialogResultMethod (click), false, string.Empty, string.Empty, string.Empty);
 				return;

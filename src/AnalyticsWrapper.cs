@@ -22,8 +22,7 @@ public class AnalyticsWrapper {
 			GoogleAnalytics.Client.SetEventCategory(eventName);
 			GoogleAnalytics.Client.SetEventAction(eventName);
 			GoogleAnalytics.Client.SetEventLabel(eventName);
-			int ev = (int)Mathf.Round(eventValue);
-			GoogleAnalytics.Client.SetEventValue(ev);
+			GoogleAnalytics.Client.SetEventValue((int)Mathf.Round(eventValue));
 			GoogleAnalytics.Client.Send ();
 		}
 	}
@@ -47,8 +46,7 @@ public class AnalyticsWrapper {
 			GoogleAnalytics.Client.CreateHit(GoogleAnalyticsHitType.TRANSACTION);
 			GoogleAnalytics.Client.SetTransactionID(id);
 			GoogleAnalytics.Client.SetTransactionAffiliation("CaseOpener");
-			float p = (float)price;
-			GoogleAnalytics.Client.SetTransactionRevenue(p);
+			GoogleAnalytics.Client.SetTransactionRevenue((float)price);
 			GoogleAnalytics.Client.SetCurrencyCode(currency);
 			GoogleAnalytics.Client.Send ();
 		}

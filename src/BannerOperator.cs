@@ -65,8 +65,7 @@ public class BannerOperator : MonoBehaviour {
 		
 		
 		
-		List<object> list = new List<object>();
-		list = (List<object>)(dict["ads"]);
+		List<object> list = (List<object>)dict["ads"];
 
 		string actualDate = System.DateTime.Now.ToString ("dd/MM");
 		bool anyCampaignFound = false;

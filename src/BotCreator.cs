@@ -58,7 +58,7 @@ public Sprite getAvatar(){
 	idx = UnityEngine.Random.Range(1,avatars+1);	
 	}
 	usedAvatars.Add(idx);
-	return (Sprite)Resources.Load<Sprite>("BotAssets/avatars/avatar"+ idx);
+	return Resources.Load<Sprite>("BotAssets/avatars/avatar"+ idx);
 }
 	public void resetReservedAvatars(){
 		usedAvatars.Clear();

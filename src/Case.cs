@@ -42,8 +42,7 @@ public class Case
 		if (this.skins.Count == 0)
 		{
 			Dictionary<string, object> thing = MiniJSON.Json.Deserialize(this.skinsRawInfo.text) as Dictionary<string, object>;
-			List<object> skins = new List<object>();
-			skins = (List<object>) thing["weapons"];
+			List<object> skins = (List<object>) thing["weapons"];
 
 			for (int i = 0; i < skins.Count; i++)
 			{
@@ -120,9 +119,7 @@ public class Case
 		
 		int rnd = UnityEngine.Random.Range(0, sorted[r].Count);
 		
-		Skin s = sorted[r][rnd];
-		
-		return s;
+		return sorted[r][rnd];
 	}
 	public string getNameFormat()
 	{

@@ -293,8 +293,7 @@ public class CaseManager : MonoBehaviour
     {
         // Random.Range with ints excludes its upper bound. With the 27 cases Start builds, the
         // index runs from 0 to 22, so the last four cases in the list are never picked.
-        Case cs = cases[UnityEngine.Random.Range(0, cases.Count - 4)];
-        return cs;
+        return cases[UnityEngine.Random.Range(0, cases.Count - 4)];
     }
 
     /// <summary>

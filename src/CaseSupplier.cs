@@ -13,7 +13,7 @@ public class CaseSupplier : MonoBehaviour {
 
 		for(int i = 0; i < cases.Length ; i++){
 		
-			GameObject caseObject = Instantiate(toInstantiate) as GameObject;
+			GameObject caseObject = Instantiate(toInstantiate);
 			caseObject.transform.SetParent(this.gameObject.transform);
 			caseObject.name = "case_" + cases[i].name;
 			

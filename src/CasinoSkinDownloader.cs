@@ -106,8 +106,7 @@ public void checkDownloadError(){
 		}
 
 		public void processSkinList(Dictionary<string, object> json, string listName){
-			List<object> list = new List<object>();
-			list = (List<object>)(json[listName]);
+			List<object> list = (List<object>)json[listName];
 			for(int i = 0;i<list.Count;i++){
 				var cast = (Dictionary<string, object>)list[i];
 				foreach(KeyValuePair<string, object> dict in cast){
@@ -119,7 +118,7 @@ public void checkDownloadError(){
 						double val = Convert.ToDouble(castValue["value"]);
 						price = (float)val;
 					}
-					price = CurrencyManager.dollarToEuro((float)price);
+					price = CurrencyManager.dollarToEuro(price);
 					convertSkin(market_name,price);						
 				}
 			}

@@ -14,8 +14,7 @@ public class ImageHelper {
     {
         // The pivot is at the bottom-left corner, with one pixel per unit.
         Rect rect = new Rect(0,0, width, height);
-        Sprite newSprite =  Sprite.Create(texture, rect , Vector2.zero, 1);
-        return newSprite;
+        return Sprite.Create(texture, rect , Vector2.zero, 1);
     }
 
     public static Texture2D Resize(Texture2D source,int newWidth,int newHeight)

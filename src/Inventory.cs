@@ -76,8 +76,7 @@ public class Inventory : MonoBehaviour
 				// file exists, read
 				BinaryFormatter bf = new BinaryFormatter();
 				using(FileStream fs = File.Open(path, FileMode.Open)) {
-					List<Skin> sk = (List<Skin>)bf.Deserialize(fs);
-					skins = sk;
+					skins = (List<Skin>)bf.Deserialize(fs);
 					fs.Close();
 				}
 			}

@@ -20,13 +20,12 @@ public class JackpotDraw : MonoBehaviour {
 	}
 
     public JackpotBot getBotByID(List<JackpotBot> list, string id) {
-        JackpotBot bot = null;
         for (int i = 0; i < list.Count; ++i) {
             if (list[i].getID() == id) {
                 return list[i];
             }
         }
-        return bot;
+        return null;
     }
 
     public void startDraw(List<JackpotBot> bots) {

@@ -43,7 +43,7 @@ public class JackpotItemsQuery : MonoBehaviour {
             return new Skin(Inventory.getInstance().getRandomSkin());
         }
 
-        Skin skin = (Skin)items[Random.Range(0, items.Count)];
+        Skin skin = items[Random.Range(0, items.Count)];
         items.Remove(skin);
 
         return skin;

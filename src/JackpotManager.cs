@@ -387,18 +387,18 @@ public class JackpotManager : MonoBehaviour {
         poolCircle.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = skins + "/" + poolSize + " "+ Translator.getInstance().getTranslation(Strings.SKINS);
         poolCircle.transform.GetChild(0).GetChild(1).GetComponent<Text>().text = "~" + CurrencyManager.getPrice(getPoolValue())+CurrencyManager.getSign();
         Image slider = poolCircle.transform.GetChild(0).GetComponent<Image>();
-        float skinsRatio = ((float)skins / (float)poolSize);
+        float skinsRatio = ((float)skins / poolSize);
         if (slider.fillAmount > skinsRatio)
         {
             slider.fillAmount = 0;
         }
-        LeanTween.value(gameObject, slider.fillAmount, skinsRatio, 1).setEase(LeanTweenType.easeInOutBounce).setOnUpdate((System.Action<float>)((val) =>
+        LeanTween.value(gameObject, slider.fillAmount, skinsRatio, 1).setEase(LeanTweenType.easeInOutBounce).setOnUpdate((val) =>
         {
             slider.fillAmount = val;
-        })).setOnComplete((System.Action)(() =>
+        }).setOnComplete(() =>
         {
 
-        }));
+        });
     }
 
     public void updatePrice(float value)

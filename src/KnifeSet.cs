@@ -24,8 +24,7 @@ public class KnifeSet{
         if (skins.Count == 0)
         {
             var dict = Json.Deserialize(skinsRawInfo.text) as Dictionary<string, object>;
-            List<object> list = new List<object>();
-            list = (List<object>)dict["weapons"];
+            List<object> list = (List<object>)dict["weapons"];
 
             for (int i = 0; i < list.Count; i++)
             {

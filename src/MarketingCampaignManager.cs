@@ -33,8 +33,7 @@ private  void OnTextDownloaded(string text, string transactionId) {
 public void parseJSON(string text){
 		var dict = Json.Deserialize(text) as Dictionary<string, object>;
 		if (dict != null){
-			List<object> list = new List<object>();
-			list = (List<object>)(dict["campaigns"]);
+			List<object> list = (List<object>)dict["campaigns"];
 			for(int i = 0;i<list.Count;i++){
 				var cast = (Dictionary<string, object>)list[i];
 				foreach(KeyValuePair<string, object> entry in cast){

@@ -113,7 +113,7 @@ public class OpeningManager : MonoBehaviour {
 				
 			}
 
-			GameObject copy = Instantiate(pattern) as GameObject;
+			GameObject copy = Instantiate(pattern);
 			copy.transform.SetParent(transform.GetChild(0).GetChild(0));
 			copy.name = "skin_" + i;
 			

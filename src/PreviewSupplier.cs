@@ -28,7 +28,7 @@ public class PreviewSupplier : MonoBehaviour {
 		
 		if(cs.knifeType != KnifeType.NO_KNIVES){
 
-			GameObject result = Instantiate(skinPrefab) as GameObject;
+			GameObject result = Instantiate(skinPrefab);
 			result.transform.SetParent(this.gameObject.transform);
 			result.name = "knife";
 
@@ -45,7 +45,7 @@ public class PreviewSupplier : MonoBehaviour {
 		}
 		foreach(Skin s in cs.getSkins()){
 
-			GameObject result = Instantiate(skinPrefab) as GameObject;
+			GameObject result = Instantiate(skinPrefab);
 			result.transform.SetParent(this.gameObject.transform);
 			result.name = "skin_" + s.getID();
 			

@@ -31,10 +31,9 @@ public class RouletteManager {
             }
             return coins;
         }
-        int z = 0;
-        PlayerPrefs.SetString(code, SecuredData.simpleEncrypt(z.ToString()));
+        PlayerPrefs.SetString(code, SecuredData.simpleEncrypt("0"));
         PlayerPrefs.Save();
-        return z;
+        return 0;
     }
 
     public void changeCoins(int c) {

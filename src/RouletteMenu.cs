@@ -169,7 +169,7 @@ public class RouletteMenu : MonoBehaviour
 		GameObject sample = itemsGO.GetChild(0).gameObject;
 		for (int i = 1; i < numbers.Count; i++)
 		{
-			GameObject newitem = Instantiate(sample) as GameObject;
+			GameObject newitem = Instantiate(sample);
 			newitem.name = "field" + i;
 			newitem.transform.SetParent(sample.transform.parent);
 			newitem.transform.localScale = Vector3.one;

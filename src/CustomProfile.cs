@@ -88,7 +88,7 @@ public class CustomProfile
             avatar = ImageHelper.toSprite(tex);
             saveAvatar();
 
-            if (TabManager.getInstance().getActiveTab() == 12)
+            if (TabManager.getInstance().getActiveTab() == TabManager.CUSTOMIZE_PROFILE)
                 InfoToast.showToast("Avatar has been set up", 3);
         }
         catch (Exception error)

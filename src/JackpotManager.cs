@@ -115,8 +115,8 @@ public class JackpotManager : MonoBehaviour {
             addBot(5);
         }
         yield return new WaitForSeconds(1);
-        if (getSkinsCount()<25 && !joined){
-            addBot(25 - getSkinsCount());
+        if (getSkinsCount()<poolSize && !joined){
+            addBot(poolSize - getSkinsCount());
 			List<JackpotBot> botsToAdd = new List<JackpotBot>();
 			StartCoroutine(startJackpot(botsToAdd));
         }
@@ -320,7 +320,7 @@ public class JackpotManager : MonoBehaviour {
             return;
         }
 
-        if (getSkinsCount() >= 25)
+        if (getSkinsCount() >= poolSize)
         {
             InfoToast.showToast(Translator.getInstance().getTranslation(Strings.JACKPOT_POOL_FULL), 2f);
             return;

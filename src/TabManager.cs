@@ -162,7 +162,7 @@ public class TabManager : MonoBehaviour {
     {
         yield return new WaitForSeconds(2.0f);
         loadingScreen.GetComponent<LoadingFader>().fadeOut();
-        openTab(0);
+        openTab(MENU);
     }
 
     /// <summary>

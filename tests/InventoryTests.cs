@@ -1,5 +1,5 @@
-// Jobs 8 and 9: the inventory (list, sort, filter, inspect, price, remove, back) and the trade-up
-// contract, with the rules they rest on.
+// The inventory (list, sort, filter, inspect, price, remove, back) and the trade-up contract, with
+// the rules they rest on.
 using System;
 using System.Collections.Generic;
 using System.IO;

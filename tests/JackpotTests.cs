@@ -1,4 +1,4 @@
-// Job 10: the jackpot (pool list, bots, deposit, join, draw, winnings) and its rules.
+// The jackpot (pool list, bots, deposit, join, draw, winnings) and its rules.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,5 +1,5 @@
-// Jobs 7 and 17 and the purchases of job 14: the mystery case, rewarded and interstitial ads,
-// banners, buying cases and ad removal (unpaid; paid only through a store written here).
+// The mystery case, rewarded and interstitial ads, banners, buying cases and ad removal (unpaid;
+// paid only through a store written here).
 using System.Linq;
 using Reign;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 2 to 6: the case list, a case's preparation, opening, the result and its price, save /
+// The case list, a case's preparation, opening, the result and its price, save /
 // discard / share, the preview; and the rules they rest on: drop odds, price checks, conditions.
 using System.Collections.Generic;
 using System.Globalization;

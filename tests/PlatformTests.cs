@@ -1,4 +1,4 @@
-// Jobs 1, 16 and 18 to 20: the update prompt, the banner campaign, the back key and exit, the failed
+// The update prompt, the banner campaign, the back key and exit, the failed
 // genuine check, offline, and the Windows platform; with the rules they rest on.
 using System;
 using System.IO;

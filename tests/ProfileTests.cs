@@ -1,4 +1,4 @@
-// Jobs 12 to 15: statistics, profile and its customizing, options, credits and links, the games
+// Statistics, profile and its customizing, options, credits and links, the games
 // service, rate us; with the rules they rest on.
 using System;
 using System.IO;

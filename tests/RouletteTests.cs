@@ -1,4 +1,4 @@
-// Job 11: the double (roulette), the exchange of the deposit into coins and the withdrawal of coins
+// The double (roulette), the exchange of the deposit into coins and the withdrawal of coins
 // as skins, with the rules they rest on.
 using System.Linq;
 using System.Text.RegularExpressions;

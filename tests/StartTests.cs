@@ -1,4 +1,4 @@
-// Job 1 and the player: start-up, settings from the settings stub.
+// The start-up and the player: settings from the settings stub.
 using System.Linq;
 using Xunit;
 

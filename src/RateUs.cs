@@ -95,7 +95,7 @@ public class RateUs
             Debug.Log("Result- never");
         }
 
-        AnalyticsWrapper.logEvent("rateRespond", (float)btn.GetHashCode());
+        AnalyticsWrapper.logEvent("rateRespond", btn.GetHashCode());
     }
     
 }

@@ -104,7 +104,7 @@ public class ResultsManager : MonoBehaviour {
 
     public void share() {
         ShareDrop.getInstance().share(dropped);
-        AnalyticsWrapper.logEvent("shareClicked", (float)dropped.getSkinRarity().GetHashCode());
+        AnalyticsWrapper.logEvent("shareClicked", dropped.getSkinRarity().GetHashCode());
     }
 
     public void checkForRare() {
